@@ -58,7 +58,8 @@ public static class Scene
         spawner.stadiumRadius = stadiumRadius;
         spawner.spawnInterval = 0.2f;
         spawner.bossInterval = 30;
-        GameObject eater = Create("NPCEater", "NPCEater");
+        // Left of the view from the start, as its first Update places it.
+        GameObject eater = Create("NPCEater", "NPCEater", new Vector3(-8, 0, 0));
         eater.AddComponent<BoxCollider2D>().size = new Vector2(1, 20);
         eater.AddComponent<NPCEater>();
 
