@@ -142,8 +142,7 @@ namespace UnityEngine
         /// <summary>t is clamped to [0, 1]; at 1 the result is exactly b.</summary>
         public static Color Lerp(Color a, Color b, float t)
         {
-            t = Mathf.Clamp(t, 0, 1);
-            return new Color(a.r * (1 - t) + b.r * t, a.g * (1 - t) + b.g * t, a.b * (1 - t) + b.b * t, a.a * (1 - t) + b.a * t);
+            return new Color(Mathf.Lerp(a.r, b.r, t), Mathf.Lerp(a.g, b.g, t), Mathf.Lerp(a.b, b.b, t), Mathf.Lerp(a.a, b.a, t));
         }
     }
 

@@ -86,10 +86,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class
         {
-            foreach (Component component in components)
-                if (component is T found)
-                    return found;
-            return null;
+            return components.OfType<T>().FirstOrDefault();
         }
 
         public T[] GetComponents<T>() where T : class
