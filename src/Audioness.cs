@@ -84,7 +84,8 @@ public class Audioness : MonoBehaviour
         
         audioSource.Stop();
         audioSource.volume = startVolume;
-        audioSourceToPlay.Play();
+        if (audioSourceToPlay != null)
+            audioSourceToPlay.Play();
         if (bossApproaches)
         {
             Observer.OnWarningAnimation();

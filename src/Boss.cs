@@ -11,6 +11,7 @@ public class Boss : MonoBehaviour
     private Vector3 max = new Vector3(3, 1.35f, -5);
     private Vector3 min = new Vector3(3, -1.35f, -5);
     private float time;
+    private bool stopped;
 	// Use this for initialization
     //Spawn at initial pos
 	void Start ()
@@ -35,16 +36,16 @@ public class Boss : MonoBehaviour
         }
 
         checkBounds();
-        // Moves at most 0.025 units per frame toward the current target.
-        this.bc.transform.position = Vector3.MoveTowards(this.bc.transform.position, target, .025f);
+        // Unless stopped, moves at most 0.025 units per frame toward the current target.
+        if (!stopped)
+            this.bc.transform.position = Vector3.MoveTowards(this.bc.transform.position, target, .025f);
 	}
 
     IEnumerator stop()
     {
-        while(true)
-        {
-            yield return new WaitForSeconds(3.0f);
-        }
+        stopped = true;
+        yield return new WaitForSeconds(3.0f);
+        stopped = false;
     }
 
     void checkBounds()

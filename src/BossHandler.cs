@@ -143,10 +143,10 @@ public class BossHandler : MonoBehaviour
         {
             health--;
             Observer.OnBossDamage(health);
+            hurt           = true;
+            hurtStartColor = mainRenderer.color;
             if (health <= 0)
             {
-                hurt           = true;
-                hurtStartColor = mainRenderer.color;
                 Observer.OnBossDead();
                 bossAnimator.Play("bossAnimationDeath");
             }

@@ -372,14 +372,19 @@ public class GameTests
     {
         Transform boss = Find("Boss").transform;
         List<float> heights = new List<float>();
-        for (int frame = 0; frame < 300; frame++)
+        int still = 0, longestStill = 0;
+        for (int frame = 0; frame < 1000; frame++)
         {
             Engine.Step();
+            still = heights.Count > 0 && heights.Last() == boss.position.y ? still + 1 : 0;
+            longestStill = Math.Max(longestStill, still);
             heights.Add(boss.position.y);
         }
         Assert.Equal(1.35f, heights.Max());
         Assert.Equal(-1.35f, heights.Min());
         Assert.True(heights.IndexOf(-1.35f) < heights.LastIndexOf(1.35f));
+        // Every 5 s it stops for 3 s, then goes on.
+        Assert.Equal(3, longestStill * Engine.step, 1);
     }
 
     [Fact]
