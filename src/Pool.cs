@@ -25,7 +25,7 @@ public class Pool : MonoBehaviour {
     {
         PoolableObject instance = Instantiate(NPCPrefab).GetComponent<PoolableObject>();
         // Throws if the prefab's PoolableObject is not an NPC.
-        NPC npc = (NPC)(instance as NPC);
+        NPC npc = instance as NPC;
         npc.Spawn(newState, newPosition);
         return (npc);
     }
